@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.UI;
+
+public class OptionSideMenu : MonoBehaviour
+{
+    public void OnMenuSwitchButton()
+    {
+        // Slides the first child between x 0 and x 380; any other position snaps to 0.
+        if (this.gameObject.transform.GetChild(0).gameObject.transform.localPosition == new Vector3(0, 0, 0))
+        {
+            this.gameObject.transform.GetChild(0).gameObject.transform.localPosition = new Vector3(380, 0, 0);
+        }
+        else
+        {
+            this.gameObject.transform.GetChild(0).gameObject.transform.localPosition = new Vector3(0, 0, 0);
+        }
+        
+    }
+
+    public void setMusicAmount(GameObject slider)
+    {
+        // Needs an object tagged MainMusic with a MusicScript.
+        GameObject.FindGameObjectWithTag("MainMusic").GetComponent<MusicScript>().SetMusicAmount(slider.GetComponent<Slider>());
+    }
+
+    public void ShowVid()
+    {
+        // Before ads finish initializing, this does nothing.
+        if (Advertisement.isInitialized)
+        {
+            this.gameObject.transform.GetChild(0).GetComponent<AdvertisementManager>().ShowAdd();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+// NOTE: This script is nearly identical to the other spawn scripts
+// except for the tag being passed to FindGameObjectsWithTag
+public class SpawnMinenuke : MonoBehaviour, ISpawns
+{
+    public GameObject itemSpawned { get; set; }
+    public Renderer itemMaterial { get; set; }
+    public InventoryItemPickup itemType { get; set; }
+
+    public void CreateSpawn()
+    {
+        GameObject[] spawnLocations = GameObject.FindGameObjectsWithTag("SpawnPointMinenuke");
+     
+
+        // Despite its name this is an index, 0..Length-1; at least one SpawnPointMinenuke object
+        // must exist.
+        int locationAmount = Random.Range(0, spawnLocations.Length);
+        Transform spawnLoc = spawnLocations[locationAmount].transform;
+
+        // Rotation comes from the prefab.
+        itemSpawned = Instantiate(itemType.gameObject,spawnLoc.position, itemType.gameObject.transform.rotation);
+    }
+}
