@@ -131,9 +131,7 @@ public class GameTimeWatcher : MonoBehaviour
                 {
                     timeGauge.fillAmount	= Mathf.Lerp(timeGauge.fillAmount, timeRemainingPerc, Time.deltaTime * responseSpeed);
                     timeGauge.color			= gaugeGradient.Evaluate(timeRemainingPerc);
-					// This overrides the colour set earlier even when gaugeTextUsesGradient is
-					// false, whenever the fill is still moving.
-					if (gaugeText)
+					if (gaugeText && gaugeTextUsesGradient)
 						gaugeText.color		= textGradient.Evaluate(timeRemainingPerc);
                 }
 				

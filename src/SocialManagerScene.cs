@@ -53,9 +53,9 @@ public class SocialManagerScene : SocialManagerPanel
 
         CombuManager.platform.Authenticate<CombuDemoUser>(LocalGame.userManager.userName, LocalGame.userManager.passWord, OnUserLogin);
 
-        // The wait runs for 5 seconds of frame time, not LoginTimeout; any value not above zero
-        // counts as timed out.
-        timeoutTimer = 5.0f;
+        // The wait runs for LoginTimeout seconds of frame time; any value not above zero counts as
+        // timed out.
+        timeoutTimer = LoginTimeout;
         StartCoroutine(WaitForUserAuthentication());
     }
 
@@ -97,6 +97,8 @@ public class SocialManagerScene : SocialManagerPanel
         CombuManager.platform.Logout(null);
         CombuManager.localUser.userName = null;
         CombuManager.localUser.password = null;
+        LocalGame.userManager.userName = null;
+        LocalGame.userManager.passWord = null;
     }
 
     protected virtual void OnUserLogin(bool success, string error)

@@ -82,7 +82,7 @@ public class UIManager : Singleton<UIManager>
         
         if (!LocalGame.sceneLoader)
         {
-            sceneLoaderInstance = Instantiate(sceneLoaderPrefab);
+            LocalGame.sceneLoader = sceneLoaderInstance = Instantiate(sceneLoaderPrefab);
         }
 
         // Listeners are added here, so invoking these events before Start reaches no handler.
@@ -127,7 +127,7 @@ public class UIManager : Singleton<UIManager>
 
     public void ShowMainMenu()
     {
-        if (!LocalGame.uiManager.mainMenu)
+        if (LocalGame.uiManager.mainMenu)
             return;
 
         GameObject menu = null;

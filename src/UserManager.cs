@@ -444,6 +444,7 @@ public class UserManager : SocialManagerScene
         }
 
         LocalGame.playerManager.playerCharacter.LoadCharacterData();
+        CharacterInventory.instance.Initialize(LocalGame.playerManager.playerCharacter);
 
         HR_MainMenuHandler.Instance.CreateCars();
 
@@ -655,7 +656,7 @@ public class UserManager : SocialManagerScene
                     if(i > 0) {
                         textNews.text += "\n\n";
                     }
-                    textNews.text += string.Format("{0} - {1}\n{2}", news[i].subject, news[i].date.ToString("q MMMM yyyy"), news[i].message);
+                    textNews.text += string.Format("{0} - {1}\n{2}", news[i].subject, news[i].date.ToString("d MMMM yyyy"), news[i].message);
                 }
             }
         });
@@ -916,7 +917,7 @@ public class UserManager : SocialManagerScene
                     textMail.text += string.Format("<color=#EB96F2>id:{0}</color> <color=#6DD67D>{1}</color> <color=#B1B5B2>[{2}]</color> <color=#83E8FC>{3}</color> {4}",
                         messages[i].id,
                         messages[i].fromUser.userName,
-                        messages[i].sendDate.ToString("q MMM yyyy"),
+                        messages[i].sendDate.ToString("d MMM yyyy"),
                         messages[i].subject,
                         messages[i].message
                     );

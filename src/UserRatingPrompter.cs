@@ -164,13 +164,13 @@ public class UserRatingPrompter : MonoBehaviour
         if (daysSinceLastFeedBackOption >= feedbackThresholdDays)
         {
             // Opt the user out..
-            LocalGame.playerManager.playerInfo.hasOptedOutOfFeedback = true;
+            hasOptedOutOfFeedback = true;
+            LocalGame.playerManager.playerInfo.hasOptedOutOfFeedback = hasOptedOutOfFeedback;
         }
 
         // Update data.
-        LocalGame.playerManager.playerInfo.dateOfLastFeedBackOption = ConstructDateString(DateTime.Now);
-        // The local hasOptedOutOfFeedback and dateOfLastFeedBackOption fields are not updated
-        // here, so the opt-out and new date only take effect after the next Start.
+        dateOfLastFeedBackOption = ConstructDateString(DateTime.Now);
+        LocalGame.playerManager.playerInfo.dateOfLastFeedBackOption = dateOfLastFeedBackOption;
         LocalGame.playerManager.playerInfo.UpdatePlayerRatingSettings();
     }
 

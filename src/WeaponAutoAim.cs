@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The target is reset to null every frame, so NearestTarget is always null as shown.
+/// Each frame, NearestTarget becomes the nearest DamageReceiver within thresholdAngle of forward.
 /// </summary>
 public class WeaponAutoAim : MonoBehaviour
 {
@@ -22,5 +22,22 @@ public class WeaponAutoAim : MonoBehaviour
 		// Starup with a range of some range to ensure that new distance checks will succeed.
 		float dist = float.MaxValue;
 		nearestTarget = null;
+
+		if (!useAutoAim)
+			return;
+
+		foreach (DamageReceiver target in FindObjectsOfType<DamageReceiver>())
+		{
+			// Skip the receiver this weapon is mounted on.
+			if (transform.IsChildOf(target.transform))
+				continue;
+
+			Vector3 direction = target.transform.position - transform.position;
+			if (direction.magnitude < dist && Vector3.Angle(transform.forward, direction) <= thresholdAngle)
+			{
+				dist = direction.magnitude;
+				nearestTarget = target.transform;
+			}
+		}
 	}
 }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MainMenu : MonoBehaviour
+{
+    public Canvas MainMenuCanvas;
+
+    void Awake()
+    {
+        LocalGame.uiManager.mainMenu = this;
+    }
+}

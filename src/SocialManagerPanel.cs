@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SocialManagerPanel : MonoBehaviour
+{
+    public virtual void OnEnable()
+    {
+    }
+}

@@ -1,0 +1,4 @@
+public class SummaryScreenField
+{
+    public enum ActiveSummaryField { }
+}
