@@ -161,7 +161,11 @@ public static class Scene
 
         Build("UserManager", g => boot.userManager = Add<UserManager>(g, u =>
         {
-            u.LeaderboardEntryStamp = Prefab("LeaderboardEntry", p => { Add<RectTransform>(p); Wire(Add<LeaderboardEntry>(p)); });
+            u.LeaderboardEntryStamp = Prefab("LeaderboardEntry", p =>
+            {
+                Add<RectTransform>(p);
+                Add<LeaderboardEntry>(p, e => { Wire(e); e.topMarker.enabled = false; });
+            });
             var panel = Child(g, "LeaderboardPanel");
             Add<RectTransform>(panel).sizeDelta = new Vector2(600, 700);
             u.leaderboardEntryContainer = Child(panel, "Entries");

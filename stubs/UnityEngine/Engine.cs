@@ -29,7 +29,7 @@ namespace UnityEngine
         /// <summary>Empties the world, time, input, prefs and logs.</summary>
         public static void Reset()
         {
-            foreach (var g in all) MarkDestroyed(g);
+            foreach (var g in all.ToList()) MarkDestroyed(g);
             all.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
             held.Clear(); down.Clear(); pendingDown.Clear();
             Logs.Clear(); OpenedURLs.Clear(); QuitRequested = false; LastLabel = null;
