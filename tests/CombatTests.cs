@@ -177,6 +177,7 @@ public class CombatTests : GameTest
         var handler = Scene.Build("Player", g => Scene.Add<HR_PlayerHandler>(g, h => h.distance = 6)).GetComponent<HR_PlayerHandler>();
         var car = TrafficCar(Scene.Effect("Crate"));
         Engine.Step();
+        LocalGame.playerScore = 0;
 
         car.TakeDamage(new DamageInfo { damageAmount = 25 });
         Assert.False(car.gameObject.activeSelf);
