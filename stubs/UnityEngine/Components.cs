@@ -135,6 +135,5 @@ namespace UnityEngine
         /// <summary>True for the clip's length after Play, in unscaled time.</summary>
         public bool isPlaying { get { return clip != null && Time.unscaledTime < playedAt + clip.length; } }
         public void Play() { playedAt = Time.unscaledTime; }
-        public void Stop() { playedAt = float.NegativeInfinity; }
     }
 }

@@ -104,11 +104,7 @@ namespace UnityEngine
         {
             var m = withArg ? Find(c.GetType(), name, 1) ?? Find(c.GetType(), name, 0) : Find(c.GetType(), name, 0);
             if (m == null) return false;
-            try
-            {
-                var result = m.Invoke(c, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (result is IEnumerator e && c is MonoBehaviour mb && m.ReturnType == typeof(IEnumerator)) mb.StartCoroutine(e);
-            }
+            try { m.Invoke(c, m.GetParameters().Length == 1 ? new[] { arg } : null); }
             catch (TargetInvocationException ex) { Debug.LogError(ex.InnerException.ToString()); ExceptionHook?.Invoke(ex.InnerException); }
             return true;
         }
@@ -183,18 +179,9 @@ namespace UnityEngine
             co.frame = frame;
             if (co.done) return;
             if (!co.owner || !co.owner.gameObject.activeInHierarchy) { co.done = true; return; }
-            if (co.waitFor is WaitForSeconds w && Time.time < co.resumeAt) return;
-            if (co.waitFor is Coroutine inner && !inner.done) return;
-            while (co.routine.Count > 0)
-            {
-                var top = co.routine.Peek();
-                if (!top.MoveNext()) { co.routine.Pop(); continue; }
-                co.waitFor = top.Current;
-                if (top.Current is IEnumerator nested) { co.routine.Push(nested); continue; }
-                if (top.Current is WaitForSeconds ws) co.resumeAt = Time.time + ws.seconds;
-                return;
-            }
-            co.done = true;
+            if (Time.time < co.resumeAt) return;
+            if (!co.routine.MoveNext()) { co.done = true; return; }
+            co.resumeAt = co.routine.Current is WaitForSeconds ws ? Time.time + ws.seconds : 0f;
         }
 
         static void Resume(Coroutine co)

@@ -128,8 +128,6 @@ namespace UnityEngine
             Engine.Message(Engine.Hierarchy(this).Where(g => g.activeInHierarchy), methodName, value, options);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public static GameObject Find(string name) { return Engine.SceneObjects().FirstOrDefault(g => g.name == name); }
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.SceneObjects().Where(g => g.tag == tag).ToArray(); }
@@ -164,14 +162,12 @@ namespace UnityEngine
             }
         }
         internal bool awoken, started;
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class Coroutine
     {
         internal MonoBehaviour owner;
-        internal Stack<IEnumerator> routine = new Stack<IEnumerator>();
-        internal object waitFor;
+        internal IEnumerator routine;
         internal float resumeAt;
         internal int frame;
         internal bool done;
@@ -188,14 +184,12 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var co = new Coroutine { owner = this };
-            co.routine.Push(routine);
+            var co = new Coroutine { owner = this, routine = routine };
             Engine.coroutines.Add(co);
             Engine.Advance(co);
             return co;
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { foreach (var c in Engine.coroutines.Where(c => c.owner == this)) c.done = true; }
         public void Invoke(string methodName, float time) { Engine.invokes.Add((this, methodName, Time.time + time)); }
         public static void print(object message) { Debug.Log(message); }
     }

@@ -38,7 +38,6 @@ namespace UnityEngine
         }
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-        public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
     }
@@ -54,11 +53,9 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
-        public static string GetString(string key, string defaultValue = "") { return prefs.TryGetValue(key, out var v) ? (string)v : defaultValue; }
+        static readonly Dictionary<string, string> prefs = new Dictionary<string, string>();
+        public static string GetString(string key, string defaultValue = "") { return prefs.TryGetValue(key, out var v) ? v : defaultValue; }
         public static void SetString(string key, string value) { prefs[key] = value; }
-        public static int GetInt(string key, int defaultValue = 0) { return prefs.TryGetValue(key, out var v) ? (int)v : defaultValue; }
-        public static void SetInt(string key, int value) { prefs[key] = value; }
         public static bool HasKey(string key) { return prefs.ContainsKey(key); }
         public static void DeleteAll() { prefs.Clear(); }
     }
