@@ -89,7 +89,7 @@ public class Projectile : MonoBehaviour
         }
         else
         {
-            tracerEndPos = transform.forward * 100f;
+            tracerEndPos = transform.position + transform.forward * 100f;
         }
 
 

@@ -114,6 +114,8 @@ public class SocialManagerScene : SocialManagerPanel
         else
         {
             eventUserLoginFail.Invoke(error);
+            LocalGame.userManager.userName = null;
+            LocalGame.userManager.passWord = null;
             Debug.Log("Login failed: Incorrect username or password.");
         }
 

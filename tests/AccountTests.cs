@@ -41,6 +41,16 @@ public class AccountTests : GameTest
     }
 
     [Fact]
+    public void AfterAFailedLoginTheNextPressSendsTheTypedPassword()
+    {
+        var um = Boot("alice").userManager;
+        Login(um, "alice", "wrong");
+        Login(um, "alice");
+        Assert.True(CombuManager.localUser.authenticated);
+        Assert.Same(HR_MainMenuHandler.Instance.createdCars[0], LocalGame.localPlayer.gameObject);
+    }
+
+    [Fact]
     public void StoredCredentialsWithTheToggleOnLogInByThemselves()
     {
         CombuManager.SeedAccount("alice", "secret");

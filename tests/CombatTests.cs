@@ -71,6 +71,21 @@ public class CombatTests : GameTest
         Assert.Equal(2, Shots());
     }
 
+    [Fact]
+    public void AShotThatMeetsNothingLandsAHundredUnitsAlongItsOwnLine()
+    {
+        var projectile = Scene.ProjectilePrefab();
+        var weapon = Scene.Build("Turret", g =>
+        {
+            g.transform.position = new Vector3(7, 0, 12);
+            g.transform.rotation = Quaternion.Euler(0, 180, 0);
+            Scene.Add<WeaponShooter>(g, w => { w.projectilePrefab = projectile; w.muzzlePoint = g.transform; });
+        }).GetComponent<WeaponShooter>();
+        weapon.FireWeapon();
+        Engine.Step(15);
+        Assert.True(Vector3.Distance(new Vector3(7, 0, -88), GameObject.Find("Impact(Clone)").transform.position) < 0.01f);
+    }
+
     static AITurret Turret(float z, float activeDistance = 15f, float aimSpeed = 5f)
     {
         var aim = Scene.Build("TurretAim", g => g.transform.rotation = Quaternion.Euler(0, 180, 0));
