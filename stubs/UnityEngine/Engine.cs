@@ -263,10 +263,13 @@ namespace UnityEngine
                 Component n;
                 if (c is Transform t)
                 {
-                    if (t is RectTransform) { var rt = new RectTransform(); rt.CopyFrom(copy.transform); copy.components[0] = rt; copy.transform = rt; rt.gameObject = copy; }
+                    if (t is RectTransform src)
+                    {
+                        var rt = copy.AddComponent<RectTransform>();
+                        rt.anchoredPosition = src.anchoredPosition; rt.sizeDelta = src.sizeDelta;
+                    }
                     n = copy.transform;
                     copy.transform.localPosition = t.localPosition; copy.transform.localRotation = t.localRotation; copy.transform.localScale = t.localScale;
-                    if (t is RectTransform src) { ((RectTransform)n).anchoredPosition = src.anchoredPosition; ((RectTransform)n).sizeDelta = src.sizeDelta; }
                 }
                 else
                 {
