@@ -10,10 +10,15 @@ public class BlinkComponent : MonoBehaviour
     public float blinkInterval = 0.25f;
 
     private float timer;
+    private Graphic graphic;
+
+    void Awake()
+    {
+        graphic = GetComponent<Graphic>();
+    }
 
     void Update()
     {
-        Graphic graphic = GetComponent<Graphic>();
         if (!doBlink)
         {
             timer = 0f;
