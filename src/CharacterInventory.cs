@@ -56,7 +56,8 @@ public class CharacterInventory : MonoBehaviour
             itemsInInventory.Clear();
         }
 
-        CharacterInventory myInv = new CharacterInventory();
+        // Holds the entries the inventory already has, so they are kept rather than replaced.
+        CharacterInventory myInv = new CharacterInventory { itemsInInventory = itemsInInventory };
 
         if (myInv.itemsInInventory == null || myInv.itemsInInventory.Count < 1)
         {
@@ -69,6 +70,8 @@ public class CharacterInventory : MonoBehaviour
         }
         else
         {
+            // The list is rebuilt from the held entries, merging stacks as StoreItem does.
+            itemsInInventory = new List<InventoryEntry>();
             // Get all items in the player's inventory and update the UI
             for (int i = 0; i < myInv.itemsInInventory.Count; i++)
             {

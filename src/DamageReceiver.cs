@@ -104,6 +104,9 @@ public class DamageReceiver : MonoBehaviour
 
     public void TakeDamage(DamageInfo damageInfo)
     {
+        if (isInvincible)
+            return;
+
         // A shielded player takes 0 damage from the hit.
         if (playerHandler && playerHandler.buffDisplay.HasBuff(PlayerBuff.BuffTypes.SHIELD))
             damageInfo.damageAmount = 0;

@@ -43,7 +43,11 @@ public class GameController : MonoBehaviour
         if (Input.GetButtonDown("GC_Button_X"))
         {
             // Looks up the options handler on every press instead of keeping a reference to it.
-            FindObjectOfType<HR_OptionsHandler>().ChangeCamera();
+            HR_OptionsHandler optionsMenu = FindObjectOfType<HR_OptionsHandler>();
+            if (optionsMenu)
+            {
+                optionsMenu.ChangeCamera();
+            }
         }
     }
 }

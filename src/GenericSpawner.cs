@@ -78,7 +78,8 @@ public class GenericSpawner : MonoBehaviour
 		// Name object.
 		spawnedObjectInstance.name = spawnName;
 		// Tweak a few settings to make the demo play look a little bit better.
-		spawnedObjectInstance.GetComponent<Rigidbody>().isKinematic = spawnIsKinematic;
+		Rigidbody spawnedBody = spawnedObjectInstance.GetComponent<Rigidbody>();
+		if (spawnedBody) { spawnedBody.isKinematic = spawnIsKinematic; }
 		// Remove kill of life-time and destroy of spawned demo objects.
 		// This is because we are using this script to respawn demo objects,
 		// endlessly.

@@ -104,7 +104,7 @@ public class Projectile : MonoBehaviour
             int damage = Random.Range(baseDamageMin, baseDamageMax);
             // Overwrite if not from a player projectile.
             if(!playerHandler)
-                tracerEndPos = hit.transform.position;
+                tracerEndPos = hit.point;
 
             Debug.LogFormat("Projectile hit {0} for {1} damage!", hit.transform.gameObject.name, damage);
             DamageReceiver dReceiver = hit.transform.gameObject.GetComponent<DamageReceiver>();

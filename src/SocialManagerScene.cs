@@ -23,6 +23,7 @@ public class SocialManagerScene : SocialManagerPanel
     public bool isNewUser = false;
 
     float timeoutTimer = -1;
+    bool loginFailed;
 
     public override void OnEnable()
     {
@@ -51,6 +52,7 @@ public class SocialManagerScene : SocialManagerPanel
 
         LoginStatusText.text = LocalizationManager.Instance.GetLocalizedText("hint_loginLoadingPlayerData");
 
+        loginFailed = false;
         CombuManager.platform.Authenticate<CombuDemoUser>(LocalGame.userManager.userName, LocalGame.userManager.passWord, OnUserLogin);
 
         // The wait runs for LoginTimeout seconds of frame time; any value not above zero counts as
@@ -61,18 +63,18 @@ public class SocialManagerScene : SocialManagerPanel
 
     public IEnumerator WaitForUserAuthentication()
     {
-        // Stops when the local user reports authenticated or the timer runs out, checked once per
-        // frame.
-        while (!CombuManager.localUser.authenticated && timeoutTimer > 0)
+        // Stops when the local user reports authenticated, the server rejects the login or the
+        // timer runs out, checked once per frame.
+        while (!CombuManager.localUser.authenticated && !loginFailed && timeoutTimer > 0)
         {
             timeoutTimer -= Time.deltaTime;
             LoginStatusText.text = LocalizationManager.Instance.GetLocalizedText("hint_loginAuthPending");
             yield return null;
         }
 
-        // A positive timer here means authentication finished in time; resetting it to -1 marks no
-        // login as pending.
-        if (timeoutTimer > 0)
+        // A positive timer and no rejection here mean authentication finished in time; resetting
+        // it to -1 marks no login as pending.
+        if (timeoutTimer > 0 && !loginFailed)
         {
             UserAuthenticated = true;
             timeoutTimer = -1;
@@ -86,8 +88,9 @@ public class SocialManagerScene : SocialManagerPanel
         else
         {
             LoginStatusText.text = LocalizationManager.Instance.GetLocalizedText("hint_loginFail");
-            // This overwrites the failure text, so only the timeout message is ever shown.
-            LoginStatusText.text = LocalizationManager.Instance.GetLocalizedText("hint_loginTimeout");
+            // Only a wait that ran out without an answer shows the timeout text.
+            if (!loginFailed)
+                LoginStatusText.text = LocalizationManager.Instance.GetLocalizedText("hint_loginTimeout");
         }
     }
 
@@ -114,6 +117,7 @@ public class SocialManagerScene : SocialManagerPanel
         else
         {
             eventUserLoginFail.Invoke(error);
+            loginFailed = true;
             LocalGame.userManager.userName = null;
             LocalGame.userManager.passWord = null;
             Debug.Log("Login failed: Incorrect username or password.");

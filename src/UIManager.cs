@@ -168,12 +168,12 @@ public class UIManager : Singleton<UIManager>
     }
     
     /// <summary>
-    /// The bool is ignored. Each call spawns a fresh canvas, and only the newest is kept for
-    /// HideIAPCanvas to destroy.
+    /// The bool is ignored. A canvas already shown is kept, so HideIAPCanvas closes the only one.
     /// </summary>
     void OnEventDisplayIAPCanvas(bool value)
     {
-        iapCanvasInstance = Instantiate(iapCanvasPrefab);
+        if (!iapCanvasInstance)
+            iapCanvasInstance = Instantiate(iapCanvasPrefab);
     }
 
     public void HideIAPCanvas()
@@ -182,11 +182,12 @@ public class UIManager : Singleton<UIManager>
     }
     
     /// <summary>
-    /// The bool is ignored. Only the newest canvas is kept for HideAdCanvas.
+    /// The bool is ignored. A canvas already shown is kept, so HideAdCanvas closes the only one.
     /// </summary>
     void OnEventDisplayAdCanvas(bool value)
     {
-        adCanvasInstance = Instantiate(adCanvasPrefab);
+        if (!adCanvasInstance)
+            adCanvasInstance = Instantiate(adCanvasPrefab);
     }
     
     public void HideAdCanvas()
@@ -196,7 +197,8 @@ public class UIManager : Singleton<UIManager>
 
     public void DisplayPrivacyCanvas()
     {
-        privacyCanvasInstance = Instantiate(privacyCanvasPrefab);
+        if (!privacyCanvasInstance)
+            privacyCanvasInstance = Instantiate(privacyCanvasPrefab);
     }
 
     public void HidePrivacyCanvas()

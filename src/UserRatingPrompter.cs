@@ -89,8 +89,8 @@ public class UserRatingPrompter : MonoBehaviour
             return false;
         }
 
-        // Current round count is greater than or equal to trigger, and they have not opted out of feedback
-        if (!hasOptedOutOfFeedback && LocalGame.playerManager.playerInfo.currentRound >= roundCountTrigger)
+        // Current round count reaches the trigger, and they have not opted out of feedback
+        if (!hasOptedOutOfFeedback && LocalGame.playerManager.playerInfo.currentRound == roundCountTrigger)
         {
             return true;
         }

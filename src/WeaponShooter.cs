@@ -74,7 +74,7 @@ public class WeaponShooter : MonoBehaviour
 		if (aimPoint && playerHandler)
 			newProjectile.transform.LookAt(aimPoint.position);
 		else
-			newProjectile.transform.localRotation = muzzlePoint.rotation;
+			newProjectile.transform.rotation = muzzlePoint.rotation;
 
 		// The flash is parented to the muzzle first so the zero local position and jittered angles
 		// are relative to it.

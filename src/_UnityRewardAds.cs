@@ -236,14 +236,17 @@ public class _UnityRewardAds : MonoBehaviour
 		else if (result == ShowResult.Failed)
 		{
 			Debug.Log("unity-script: RewardedVideoAdShowResult result - ShowResult.Failed");
+			buttons[buttonIndex].interactable = true;
 		}
 		else if (result == ShowResult.Skipped)
 		{
 			Debug.Log("unity-script: RewardedVideoAdShowResult result - ShowResult.Skipped");
+			buttons[buttonIndex].interactable = true;
 		}
 		else
 		{
 			Debug.Log("unity-script: RewardedVideoAdShowResult result - null");
+			buttons[buttonIndex].interactable = true;
 		}
 	}
 }

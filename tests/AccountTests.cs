@@ -24,7 +24,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void LoginRejectsEmptyFieldsAndTimesOutOnAWrongPassword()
+    public void LoginRejectsEmptyFieldsAndShowsAWrongPasswordAtOnce()
     {
         var um = Boot("alice").userManager;
         Login(um, "alice", "");
@@ -33,10 +33,10 @@ public class AccountTests : GameTest
         um.LoginTimeout = 1;
         Login(um, "alice", "wrong");
         Assert.False(CombuManager.localUser.authenticated);
-        Engine.Step(45);
-        Assert.Equal(Text("hint_loginAuthPending"), um.LoginStatusText.text);
-        Engine.Step(5);
-        Assert.Equal(Text("hint_loginTimeout"), um.LoginStatusText.text);
+        Assert.Equal(Text("hint_loginFail"), um.LoginStatusText.text);
+        Engine.Step(60);
+        Assert.Equal(Text("hint_loginFail"), um.LoginStatusText.text);
+        Assert.False(um.UserAuthenticated);
         Assert.False(LocalGame.localPlayer);
     }
 

@@ -172,6 +172,11 @@ public class CombatTests : GameTest
         Assert.Equal(30, car.health);
         car.GiveHealth(25);
         Assert.Equal(40, car.health);
+
+        car.isInvincible = true;
+        car.playerHandler.buffDisplay.buffs.Clear();
+        car.TakeDamage(new DamageInfo { damageAmount = 50 });
+        Assert.Equal(40, car.health);
     }
 
     static DamageReceiver TrafficCar(GameObject loot)
@@ -263,6 +268,14 @@ public class CombatTests : GameTest
         Engine.Step(20);
         Assert.Null(spawner.transform.Find("Tiger I"));
         Engine.Step(10);
+        Assert.NotNull(spawner.transform.Find("Tiger I"));
+
+        var crate = Scene.Prefab("Crate", p => { });
+        spawner.GetComponent<GenericSpawner>().spawnables = new[] { crate };
+        Object.Destroy(spawner.transform.Find("Tiger I").gameObject);
+        Engine.Step(30);
+        Object.Destroy(spawner.transform.Find("Tiger I").gameObject);
+        Engine.Step(30);
         Assert.NotNull(spawner.transform.Find("Tiger I"));
     }
 

@@ -40,20 +40,21 @@ public class PlayerDataTests : GameTest
     }
 
     [Fact]
-    public void InitializeGivesTheDefaultLoadoutAndAGuestNewGameStartsOver()
+    public void InitializeGivesTheDefaultLoadoutKeepsHeldItemsAndAGuestNewGameStartsOver()
     {
         var boot = Boot("alice");
         Login(boot.userManager, "alice");
         var inv = CharacterInventory.instance;
         Assert.Equal("Hull1,Turret1,Airstrike2,Mininuke1", Contents(inv));
 
+        inv.UseItem(boot.airstrike);
         inv.Initialize(LocalGame.playerManager.playerCharacter);
-        Assert.Equal("Hull1,Turret1,Airstrike4,Mininuke2,Hull1,Turret1", Contents(inv));
+        Assert.Equal("Hull1,Turret1,Airstrike1,Mininuke1", Contents(inv));
 
         boot.userManager.userName = "Guest";
         LocalGame.playerManager.isNewGame = false;
         inv.Initialize(LocalGame.playerManager.playerCharacter);
-        Assert.Equal("Hull1,Turret1,Airstrike6,Mininuke3,Hull1,Turret1,Hull1,Turret1", Contents(inv));
+        Assert.Equal("Hull1,Turret1,Airstrike1,Mininuke1", Contents(inv));
         LocalGame.playerManager.isNewGame = true;
         inv.Initialize(LocalGame.playerManager.playerCharacter);
         Assert.Equal("Hull1,Turret1,Airstrike2,Mininuke1", Contents(inv));
@@ -122,6 +123,7 @@ public class PlayerDataTests : GameTest
 
     [Theory]
     [InlineData(10, false, false, null, true)]
+    [InlineData(11, false, false, null, false)]
     [InlineData(10, true, false, null, false)]
     [InlineData(11, false, true, null, false)]
     [InlineData(20, false, true, null, true)]
@@ -182,6 +184,15 @@ public class PlayerDataTests : GameTest
         Dialog().OnAnswerButton(0);
         Engine.Step(40);
         Assert.Empty(UnityEngine.Advertisements.Advertisement.Shown);
+
+        UnityEngine.Advertisements.Advertisement.Result = UnityEngine.Advertisements.ShowResult.Skipped;
+        ads.RewardAdButtonClick();
+        Dialog().OnAnswerButton(1);
+        Engine.Step(40);
+        Assert.True(buttons[0].interactable);
+        Assert.Equal(0, LocalGame.playerManager.playerInfo.credits);
+        UnityEngine.Advertisements.Advertisement.Result = UnityEngine.Advertisements.ShowResult.Finished;
+        UnityEngine.Advertisements.Advertisement.Shown.Clear();
 
         ads.RewardAdButtonClick();
         Assert.Contains("<b>100</b>", Dialog().messageText.text);

@@ -185,9 +185,8 @@ namespace ZaldaLor
         {
             try
             {
-                // Returns early when ActionCanvas is null, which is exactly when RunActionPlay
-                // calls it.
-                if (!ActionCanvas) { return; }
+                // Returns early when an action canvas already exists.
+                if (ActionCanvas) { return; }
                 Wrapper.SendMessage("InstantiateActionCanvas", SendMessageOptions.DontRequireReceiver);
                 ActionCanvas.name = "_ActionCanvas";
             }
@@ -289,9 +288,8 @@ namespace ZaldaLor
                 if (SlotsCanvas == null) { InstantiateSlotsCanvas(); SlotsCanvas.SetActive(true); }
                 else { SlotsCanvas.SetActive(true); }
 
-                // The scene camera is turned on and then off within the same call, so it ends up
-                // inactive.
-                SceneCamera.SetActive(false);
+                // Slots mode is viewed through the scene camera, so it stays on.
+                SceneCamera.SetActive(true);
             }
             catch (Exception e) { Debug.LogError(e.ToString()); }
         }

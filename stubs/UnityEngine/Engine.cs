@@ -35,7 +35,7 @@ namespace UnityEngine
             Logs.Clear(); OpenedURLs.Clear(); QuitRequested = false; LastLabel = null;
             Time.Reset(); PlayerPrefs.DeleteAll(); Random.InitState(0);
             Display.displays = new[] { new Display() };
-            Advertisements.Advertisement.isInitialized = false; Advertisements.Advertisement.Shown.Clear();
+            Advertisements.Advertisement.isInitialized = false; Advertisements.Advertisement.Shown.Clear(); Advertisements.Advertisement.Result = Advertisements.ShowResult.Finished;
             Combu.CombuManager.ResetServer();
             frame = 0;
         }
