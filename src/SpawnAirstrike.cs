@@ -18,10 +18,10 @@ public class SpawnAirstrike : MonoBehaviour, ISpawns
         // Random number between 0 and the amount of locations in the array
         // If there is no way to avoid duplicates, it is unlikely but possible
         // for there to be duplicate locations overall
-        int spawnLocationNum = UnityEngine.Random.Range(0, spawnpoints.Length);
+        int spawnLocationIndex = UnityEngine.Random.Range(0, spawnpoints.Length);
         // Integer Range excludes its upper bound, so the index is 0..Length-1; with no tagged
         // object it is 0 and indexing throws.
-        Transform spawnLocation = spawnpoints[spawnLocationNum].transform;
+        Transform spawnLocation = spawnpoints[spawnLocationIndex].transform;
         // Uses the prefab's own rotation, not the spawn point's.
         itemSpawned = Instantiate(itemType.gameObject, spawnLocation.position, itemType.gameObject.transform.rotation);
     }

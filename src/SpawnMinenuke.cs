@@ -14,10 +14,9 @@ public class SpawnMinenuke : MonoBehaviour, ISpawns
         GameObject[] spawnLocations = GameObject.FindGameObjectsWithTag("SpawnPointMinenuke");
      
 
-        // Despite its name this is an index, 0..Length-1; at least one SpawnPointMinenuke object
-        // must exist.
-        int locationAmount = Random.Range(0, spawnLocations.Length);
-        Transform spawnLoc = spawnLocations[locationAmount].transform;
+        // An index, 0..Length-1; at least one SpawnPointMinenuke object must exist.
+        int spawnLocationIndex = Random.Range(0, spawnLocations.Length);
+        Transform spawnLoc = spawnLocations[spawnLocationIndex].transform;
 
         // Rotation comes from the prefab.
         itemSpawned = Instantiate(itemType.gameObject,spawnLoc.position, itemType.gameObject.transform.rotation);

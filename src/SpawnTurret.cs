@@ -16,8 +16,8 @@ public class SpawnTurret : MonoBehaviour, ISpawns
 
         // Integer Range excludes the upper bound, so this picks 0..Length-1; an empty tag search
         // throws on indexing.
-        int locationAmount = Random.Range(0, spawnLocations.Length);
-        Transform spawnLoc = spawnLocations[locationAmount].transform;
+        int spawnLocationIndex = Random.Range(0, spawnLocations.Length);
+        Transform spawnLoc = spawnLocations[spawnLocationIndex].transform;
 
         // Keeps the prefab's rotation.
         itemSpawned = Instantiate(itemType.gameObject,spawnLoc.position, itemType.gameObject.transform.rotation);
