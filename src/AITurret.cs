@@ -64,9 +64,9 @@ public class AITurret : MonoBehaviour
 
     bool FirelineIsResolved()
     {
-        var v3 = weaponShooter.muzzlePoint.position;
+        var muzzlePosition = weaponShooter.muzzlePoint.position;
 
-        if(v3.HasLOS(targetTransform))
+        if(muzzlePosition.HasLOS(targetTransform))
             return true;
 
         return false;
@@ -74,8 +74,8 @@ public class AITurret : MonoBehaviour
 
     bool FiringAngleIsGood()
     {
-        Vector3 targetDirection  = targetTransform.position - weaponShooter.muzzlePoint.transform.position;
-        float angle = Vector3.Angle(targetDirection, weaponShooter.muzzlePoint.transform.forward);
+        Vector3 targetDirection  = targetTransform.position - weaponShooter.muzzlePoint.position;
+        float angle = Vector3.Angle(targetDirection, weaponShooter.muzzlePoint.forward);
 
         // Vector3.Angle is never negative, so only the upper bound matters.
         if(angle >= -firingAngle && angle <= firingAngle)
