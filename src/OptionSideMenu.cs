@@ -7,13 +7,13 @@ public class OptionSideMenu : MonoBehaviour
     public void OnMenuSwitchButton()
     {
         // Slides the first child between x 0 and x 380; any other position snaps to 0.
-        if (this.gameObject.transform.GetChild(0).gameObject.transform.localPosition == new Vector3(0, 0, 0))
+        if (transform.GetChild(0).localPosition == new Vector3(0, 0, 0))
         {
-            this.gameObject.transform.GetChild(0).gameObject.transform.localPosition = new Vector3(380, 0, 0);
+            transform.GetChild(0).localPosition = new Vector3(380, 0, 0);
         }
         else
         {
-            this.gameObject.transform.GetChild(0).gameObject.transform.localPosition = new Vector3(0, 0, 0);
+            transform.GetChild(0).localPosition = new Vector3(0, 0, 0);
         }
         
     }
@@ -29,7 +29,7 @@ public class OptionSideMenu : MonoBehaviour
         // Before ads finish initializing, this does nothing.
         if (Advertisement.isInitialized)
         {
-            this.gameObject.transform.GetChild(0).GetComponent<AdvertisementManager>().ShowAdd();
+            transform.GetChild(0).GetComponent<AdvertisementManager>().ShowAdd();
         }
     }
 }

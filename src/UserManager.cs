@@ -499,7 +499,7 @@ public class UserManager : SocialManagerScene
             if (success)
             {
                 NewPassword.gameObject.SetActive(true);
-                NewPassword.GetComponent<InputField>().interactable = true;
+                NewPassword.interactable = true;
                 ChangePasswordUsername.gameObject.SetActive(false);
                 Code.gameObject.SetActive(true);
 
@@ -795,7 +795,7 @@ public class UserManager : SocialManagerScene
                         {
                             GameObject board = Instantiate(LeaderboardEntryStamp);
                             board.transform.parent = leaderboardEntryContainer.transform;
-                            board.transform.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                            board.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
                             var sizeIn = leaderboardEntryContainer.transform.parent.GetComponent<RectTransform>().rect.height / RowsToDisplay;
 
@@ -813,7 +813,7 @@ public class UserManager : SocialManagerScene
                             lbe.rankField.text = _score.rank.ToString("###,###,##0");
                             lbe.nameField.text = _score.user.userName;
                             lbe.scoreField.text = _score.value.ToString("###,###,###,###,###,##0");
-                            board.gameObject.SetActive(true);
+                            board.SetActive(true);
                         }
                     }                    
 

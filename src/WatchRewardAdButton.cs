@@ -26,7 +26,7 @@ public class WatchRewardAdButton : MonoBehaviour
 		// With no label assigned, nothing is updated.
 		if(labelText != null)
 		{
-			if (GetComponent<Button>().interactable)
+			if (thisButton.interactable)
 				labelText.color = thisButton.colors.normalColor;
 			else
 				labelText.color = thisButton.colors.disabledColor;

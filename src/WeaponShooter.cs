@@ -91,7 +91,7 @@ public class WeaponShooter : MonoBehaviour
 
 		// Reparenting afterwards keeps the world pose but makes the flash follow the player.
 		if(playerHandler)
-			newFlashObject.transform.parent = playerHandler.transform.gameObject.transform;
+			newFlashObject.transform.parent = playerHandler.transform;
 
 		Invoke("ResetFiringMechanism", refireRate);
 	}

@@ -88,7 +88,7 @@ public class _UnityRewardAds : MonoBehaviour
 				Advertisement.Initialize(myGameId, false);
 		}
 
-		flyText = flyTextObject.transform.GetComponent<Text>();
+		flyText = flyTextObject.GetComponent<Text>();
 
 		startMarker = flyTextObject.GetComponent<RectTransform>().anchoredPosition;
 		endMarker = new Vector2(flyTextObject.GetComponent<RectTransform>().anchoredPosition.x, flyTextObject.GetComponent<RectTransform>().anchoredPosition.y + journeyLength);
