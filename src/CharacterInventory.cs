@@ -57,9 +57,9 @@ public class CharacterInventory : MonoBehaviour
         }
 
         // Holds the entries the inventory already has, so they are kept rather than replaced.
-        CharacterInventory myInv = new CharacterInventory { itemsInInventory = itemsInInventory };
+        List<InventoryEntry> heldEntries = itemsInInventory;
 
-        if (myInv.itemsInInventory == null || myInv.itemsInInventory.Count < 1)
+        if (heldEntries == null || heldEntries.Count < 1)
         {
             StoreItem(defaultHull, 1);
             StoreItem(defaultTurret, 1);
@@ -73,9 +73,9 @@ public class CharacterInventory : MonoBehaviour
             // The list is rebuilt from the held entries, merging stacks as StoreItem does.
             itemsInInventory = new List<InventoryEntry>();
             // Get all items in the player's inventory and update the UI
-            for (int i = 0; i < myInv.itemsInInventory.Count; i++)
+            for (int i = 0; i < heldEntries.Count; i++)
             {
-                InventoryEntry entry = myInv.itemsInInventory[i];
+                InventoryEntry entry = heldEntries[i];
                 if (entry.inventoryItemIndex >= 0)
                 {
                     InventoryItemDefinition itemToAdd = GetInventoryItemDefinition(entry.inventoryItemIndex);
@@ -258,8 +258,7 @@ public class CharacterInventory : MonoBehaviour
     /// </summary>
     public int InventoryItemIndex(InventoryItemDefinition itemDefinition)
     {
-        int idx = inventoryItems.IndexOf(itemDefinition);
-        return idx;
+        return inventoryItems.IndexOf(itemDefinition);
     }
 
     /// <summary>

@@ -84,12 +84,7 @@ public class DamageReceiver : MonoBehaviour
 
         // Converted to float so the fill is fractional. 30 of 40 gives 0.75, where integer
         // division would give 0.
-        float _health = health;
-        float _maxHealth = maxHealth;
-
-        float healthValue = _health / _maxHealth;
-
-        healthMeterImage.fillAmount = healthValue;
+        healthMeterImage.fillAmount = (float)health / maxHealth;
     }
 
     public void GiveHealth(int value)

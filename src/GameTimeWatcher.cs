@@ -86,7 +86,7 @@ public class GameTimeWatcher : MonoBehaviour
 		{
 			if (!targetTimer)
 			{
-				TimeSpan time = System.TimeSpan.FromSeconds(quickTimerValue);
+				TimeSpan time = TimeSpan.FromSeconds(quickTimerValue);
 
 				// Only minutes and seconds are shown, so after an hour the count wraps, e.g. 3725
 				// seconds shows "2:05".
@@ -171,10 +171,7 @@ public class GameTimeWatcher : MonoBehaviour
 				{
 					for (int i = 0; i < otherTexts.Count; i++)
 					{
-						var iText		= otherTexts[i];
-
-						iText.color	= textGradient.Evaluate(timeRemainingPerc);
-
+						otherTexts[i].color = textGradient.Evaluate(timeRemainingPerc);
 					}
 				}
 			}

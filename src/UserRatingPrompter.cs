@@ -42,12 +42,10 @@ public class UserRatingPrompter : MonoBehaviour
                 return -1;
             }
 
-            DateTime d = DateTime.Now;
             // DateTime.Parse reads the "yyyy-M-d" string written by ConstructDateString as
             // midnight local time, so a choice made at 23:00 is already one day old at 00:00.
-            TimeSpan timeSince = d - DateTime.Parse(dateOfLastFeedBackOption);
-            int days = (int)timeSince.TotalDays;
-            return days;
+            TimeSpan timeSince = DateTime.Now - DateTime.Parse(dateOfLastFeedBackOption);
+            return (int)timeSince.TotalDays;
         }
     }
 
@@ -176,7 +174,6 @@ public class UserRatingPrompter : MonoBehaviour
 
     string ConstructDateString(DateTime d)
     {
-        string dString = $"{d.Year}-{d.Month}-{d.Day}";
-        return dString;
+        return $"{d.Year}-{d.Month}-{d.Day}";
     }
 }
