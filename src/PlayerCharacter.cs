@@ -32,11 +32,11 @@ public class PlayerCharacter : MonoBehaviour
 
 		// Cars 0 to 4 are unlocked when their owned count is above zero; the car list needs at
 		// least five entries.
-		HR_PlayerCars.Instance.cars[0].unlocked = LocalGame.playerManager.playerCharacter.data.playerCar1Owned > 0 ? true : false;
-		HR_PlayerCars.Instance.cars[1].unlocked = LocalGame.playerManager.playerCharacter.data.playerCar2Owned > 0 ? true : false;
-		HR_PlayerCars.Instance.cars[2].unlocked = LocalGame.playerManager.playerCharacter.data.playerCar3Owned > 0 ? true : false;
-		HR_PlayerCars.Instance.cars[3].unlocked = LocalGame.playerManager.playerCharacter.data.playerCar4Owned > 0 ? true : false;
-		HR_PlayerCars.Instance.cars[4].unlocked = LocalGame.playerManager.playerCharacter.data.playerCar5Owned > 0 ? true : false;
+		HR_PlayerCars.Instance.cars[0].unlocked = LocalGame.playerManager.playerCharacter.data.playerCar1Owned > 0;
+		HR_PlayerCars.Instance.cars[1].unlocked = LocalGame.playerManager.playerCharacter.data.playerCar2Owned > 0;
+		HR_PlayerCars.Instance.cars[2].unlocked = LocalGame.playerManager.playerCharacter.data.playerCar3Owned > 0;
+		HR_PlayerCars.Instance.cars[3].unlocked = LocalGame.playerManager.playerCharacter.data.playerCar4Owned > 0;
+		HR_PlayerCars.Instance.cars[4].unlocked = LocalGame.playerManager.playerCharacter.data.playerCar5Owned > 0;
 	}
 
 	public void SaveCharacterData()

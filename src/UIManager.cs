@@ -58,7 +58,7 @@ public class UIManager : Singleton<UIManager>
         base.Awake();
 
         // The instance is read only after base.Awake has run.
-        LocalGame.uiManager = Singleton<UIManager>.instance;
+        LocalGame.uiManager = instance;
 
         // Kept across scene loads, so the canvases and managers it spawns outlive the scene that
         // created it.

@@ -8,8 +8,6 @@ using TMPro;
 using Combu;
 using roundbeargames;
 using ModIO;
-
-using TMPro;
 using DG.Tweening;
 #endregion
 
@@ -770,7 +768,7 @@ public class UserManager : SocialManagerScene
     //-------------------------------------
     public void LeaderboardsScores()
     {        
-        Debug.LogFormat("Loading scores for Leaderboard {0}", leaderboardId.ToString());
+        Debug.LogFormat("Loading scores for Leaderboard {0}", leaderboardId);
 
         CombuManager.platform.LoadScores(
             leaderboardId, 1, 100,
