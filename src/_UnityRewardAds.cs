@@ -81,7 +81,7 @@ public class _UnityRewardAds : MonoBehaviour
 
 		if (Advertisement.isSupported)
 		{
-			Debug.Log("Advertisement.InitializeTankPreview");
+			Debug.Log("Advertisement.Initialize");
 			if (Application.isEditor)
 				Advertisement.Initialize(myGameId, true);
 			else
