@@ -25,7 +25,7 @@ public class LineRenderData : MonoBehaviour
 
         //Make a cleared list, set the first point to 0,0,0 and the second point to lineLength,0,0
         points.Clear();
-        points.Add(new Vector3(0, 0, 0));
+        points.Add(Vector3.zero);
         points.Add(new Vector3(lineLength, 0, 0));
     }
 

@@ -7,13 +7,13 @@ public class OptionSideMenu : MonoBehaviour
     public void OnMenuSwitchButton()
     {
         // Slides the first child between x 0 and x 380; any other position snaps to 0.
-        if (transform.GetChild(0).localPosition == new Vector3(0, 0, 0))
+        if (transform.GetChild(0).localPosition == Vector3.zero)
         {
             transform.GetChild(0).localPosition = new Vector3(380, 0, 0);
         }
         else
         {
-            transform.GetChild(0).localPosition = new Vector3(0, 0, 0);
+            transform.GetChild(0).localPosition = Vector3.zero;
         }
         
     }

@@ -793,7 +793,7 @@ public class UserManager : SocialManagerScene
                         {
                             GameObject board = Instantiate(LeaderboardEntryStamp);
                             board.transform.parent = leaderboardEntryContainer.transform;
-                            board.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                            board.GetComponent<RectTransform>().localScale = Vector3.one;
 
                             var sizeIn = leaderboardEntryContainer.transform.parent.GetComponent<RectTransform>().rect.height / RowsToDisplay;
 
