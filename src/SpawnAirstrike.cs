@@ -23,6 +23,6 @@ public class SpawnAirstrike : MonoBehaviour, ISpawns
         // object it is 0 and indexing throws.
         Transform spawnLocation = spawnpoints[spawnLocationIndex].transform;
         // Uses the prefab's own rotation, not the spawn point's.
-        itemSpawned = Instantiate(itemType.gameObject, spawnLocation.position, itemType.gameObject.transform.rotation);
+        itemSpawned = Instantiate(itemType.gameObject, spawnLocation.position, itemType.transform.rotation);
     }
 }

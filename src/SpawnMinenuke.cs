@@ -19,6 +19,6 @@ public class SpawnMinenuke : MonoBehaviour, ISpawns
         Transform spawnLoc = spawnLocations[spawnLocationIndex].transform;
 
         // Rotation comes from the prefab.
-        itemSpawned = Instantiate(itemType.gameObject,spawnLoc.position, itemType.gameObject.transform.rotation);
+        itemSpawned = Instantiate(itemType.gameObject,spawnLoc.position, itemType.transform.rotation);
     }
 }

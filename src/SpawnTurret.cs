@@ -20,7 +20,7 @@ public class SpawnTurret : MonoBehaviour, ISpawns
         Transform spawnLoc = spawnLocations[spawnLocationIndex].transform;
 
         // Keeps the prefab's rotation.
-        itemSpawned = Instantiate(itemType.gameObject,spawnLoc.position, itemType.gameObject.transform.rotation);
+        itemSpawned = Instantiate(itemType.gameObject,spawnLoc.position, itemType.transform.rotation);
         Debug.Log("Item Spawned");
     }
 }
